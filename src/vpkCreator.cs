@@ -69,7 +69,7 @@ namespace WindowsFormsApplication1
 			if (File.Exists(path + "\\steamapps\\common\\" + text3 + "\\bin\\vpk.exe"))
 			{
 				Random random = new Random();
-				int num = random.Next(0, 2);
+				int num = random.Next(0, 3);
 				Process expr_91 = new Process();
 				expr_91.StartInfo.FileName = path + "\\steamapps\\common\\" + text3 + "\\bin\\vpk.exe";
 				// The quotes keep a path with spaces as one argument. For example, "100" and
