@@ -28,7 +28,7 @@ namespace tests
 			return e;
 		}
 
-		private static vpkCreator Dropped(string game, string size, params string[] folders)
+		private static void Dropped(string game, string size, params string[] folders)
 		{
 			Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Software\\Valve\\Steam").SetValue("SteamPath", Steam);
 			File.Delete(Log);
@@ -38,7 +38,6 @@ namespace tests
 			DataObject data = new DataObject();
 			data.SetData(DataFormats.FileDrop, folders);
 			Raise(form, "OnDragDrop", data);
-			return form;
 		}
 
 		private static string Folder(string name, int files)
