@@ -84,6 +84,7 @@ namespace WindowsFormsApplication1
 				});
 				// The form does not wait for vpk.exe, so the clip plays while packing runs.
 				expr_91.Start();
+				expr_91.Dispose();
 				switch (num)
 				{
 				case 0:
