@@ -40,9 +40,9 @@ namespace WindowsFormsApplication1
 		{
 			string name = "Software\\Valve\\Steam";
 			Microsoft.Win32.RegistryKey registryKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(name);
-			string text = registryKey.GetValue("SteamPath").ToString();
+			string steamPath = registryKey.GetValue("SteamPath").ToString();
 			// Backslashes make this match the backslash segments joined onto it.
-			return text.Replace("/", "\\");
+			return steamPath.Replace("/", "\\");
 		}
 
 		private void pictureBox_DragEnter(object sender, DragEventArgs e)
@@ -57,35 +57,35 @@ namespace WindowsFormsApplication1
 
 		private void pictureBox_DragDrop(object sender, DragEventArgs e)
 		{
-			string path = this.grabSteamRegistry();
-			string text = " ";
-			string text2 = this.chunkSize_CB.SelectedItem.ToString();
+			string steamPath = this.grabSteamRegistry();
+			string folder = " ";
+			string chunkSize = this.chunkSize_CB.SelectedItem.ToString();
 			// This text is the folder name under steamapps\common, so it must match the install
 			// folder exactly.
-			string text3 = this.gameSelect_CB.SelectedItem.ToString();
-			string[] array = (string[])e.Data.GetData(DataFormats.FileDrop, false);
+			string game = this.gameSelect_CB.SelectedItem.ToString();
+			string[] dropped = (string[])e.Data.GetData(DataFormats.FileDrop, false);
 			// Only the first dropped item is packed.
-			text = array[0];
-			if (File.Exists(path + "\\steamapps\\common\\" + text3 + "\\bin\\vpk.exe"))
+			folder = dropped[0];
+			if (File.Exists(steamPath + "\\steamapps\\common\\" + game + "\\bin\\vpk.exe"))
 			{
 				Random random = new Random();
-				int num = random.Next(0, 3);
-				Process expr_91 = new Process();
-				expr_91.StartInfo.FileName = path + "\\steamapps\\common\\" + text3 + "\\bin\\vpk.exe";
+				int clip = random.Next(0, 3);
+				Process process = new Process();
+				process.StartInfo.FileName = steamPath + "\\steamapps\\common\\" + game + "\\bin\\vpk.exe";
 				// The quotes keep a path with spaces as one argument. For example, "100" and
 				// C:\mods\x give -M -c 100 "C:\mods\x".
-				expr_91.StartInfo.Arguments = string.Concat(new string[]
+				process.StartInfo.Arguments = string.Concat(new string[]
 				{
 					"-M -c ",
-					text2,
+					chunkSize,
 					" \"",
-					text,
+					folder,
 					"\""
 				});
 				// The form does not wait for vpk.exe, so the clip plays while packing runs.
-				expr_91.Start();
-				expr_91.Dispose();
-				switch (num)
+				process.Start();
+				process.Dispose();
+				switch (clip)
 				{
 				case 0:
 				{
