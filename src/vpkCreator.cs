@@ -58,14 +58,13 @@ namespace WindowsFormsApplication1
 		private void pictureBox_DragDrop(object sender, DragEventArgs e)
 		{
 			string steamPath = this.grabSteamRegistry();
-			string folder = " ";
 			string chunkSize = this.chunkSize_CB.SelectedItem.ToString();
 			// This text is the folder name under steamapps\common, so it must match the install
 			// folder exactly.
 			string game = this.gameSelect_CB.SelectedItem.ToString();
 			string[] dropped = (string[])e.Data.GetData(DataFormats.FileDrop, false);
 			// Only the first dropped item is packed.
-			folder = dropped[0];
+			string folder = dropped[0];
 			if (File.Exists(steamPath + "\\steamapps\\common\\" + game + "\\bin\\vpk.exe"))
 			{
 				Random random = new Random();
