@@ -73,14 +73,7 @@ namespace WindowsFormsApplication1
 				process.StartInfo.FileName = steamPath + "\\steamapps\\common\\" + game + "\\bin\\vpk.exe";
 				// The quotes keep a path with spaces as one argument. For example, "100" and
 				// C:\mods\x give -M -c 100 "C:\mods\x".
-				process.StartInfo.Arguments = string.Concat(new string[]
-				{
-					"-M -c ",
-					chunkSize,
-					" \"",
-					folder,
-					"\""
-				});
+				process.StartInfo.Arguments = "-M -c " + chunkSize + " \"" + folder + "\"";
 				// The form does not wait for vpk.exe, so the clip plays while packing runs.
 				process.Start();
 				process.Dispose();
